@@ -75,20 +75,19 @@ namespace Symedor.LightsOutPlus.Core {
 
             this.AdjoiningIndexes = new List<ICollection<int>>();
             for (var i = 0; i < MotherPoints.Count; ++i) this.AdjoiningIndexes.Add(new List<int>());
-            // Loops start at 1, so the pairs in row 0 are compared only through their lower
-            // neighbours and column 0 only through its right neighbours; a border met only along
-            // row 0 or column 0 is not found.
-            for (var x = 1; x < Width; ++x) {
-                for (var y = 1; y < Height; ++y) {
+            // Every pixel is compared with its left and upper neighbours; in row 0 and column 0
+            // the missing neighbour is clamped to the pixel itself, which never counts.
+            for (var x = 0; x < Width; ++x) {
+                for (var y = 0; y < Height; ++y) {
                     var index = this.m_indexArray[x, y];
-                    var index1 = this.m_indexArray[x - 1, y];
+                    var index1 = this.m_indexArray[Math.Max(x - 1, 0), y];
                     // Adjacency is stored both ways, so one Contains check on the current index
                     // keeps both lists free of duplicates.
                     if (index != index1 && !this.AdjoiningIndexes[index].Contains(index1)) {
                         this.AdjoiningIndexes[index].Add(index1);
                         this.AdjoiningIndexes[index1].Add(index);
                     }
-                    var index2 = this.m_indexArray[x, y - 1];
+                    var index2 = this.m_indexArray[x, Math.Max(y - 1, 0)];
                     if (index != index2 && !this.AdjoiningIndexes[index].Contains(index2)) {
                         this.AdjoiningIndexes[index].Add(index2);
                         this.AdjoiningIndexes[index2].Add(index);

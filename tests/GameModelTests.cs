@@ -76,6 +76,16 @@ namespace Symedor.LightsOutPlus.Core {
         }
 
         [Fact]
+        public void ToggleFlipsARegionMetOnlyAlongRowZero() {
+            var model = new GameModel();
+            model.Init(CreateQuestion(12, 12, new int[0], new Point(9, 3), new Point(1, 1), new Point(1, 0)));
+
+            model.Toggle(2);
+
+            Assert.Equal(new[] { false, false, false }, model.PanelStateFlags);
+        }
+
+        [Fact]
         public void DrawPaintsLitAndDarkRegionsShifted() {
             var model = new GameModel();
             model.Init(CreateQuestion(20, 10, new[] { 1 }, new Point(5, 5), new Point(15, 5)));
