@@ -62,9 +62,9 @@ namespace Symedor.LightsOutPlus.Core {
 
             this.AreaBounds = new List<Rectangle>();
             for (int i = 0; i < MotherPoints.Count; ++i) {
-                // A region only one pixel wide or tall, or owning no pixels, fails the strict test
-                // and gets an empty rectangle, so no tile is made for it.
-                if (boundLeftArray[i] < boundRightArray[i] && boundUpArray[i] < boundBottomArray[i]) {
+                // A region owning no pixels keeps left > right and gets an empty rectangle, so no
+                // tile is made for it; one pixel wide or tall still gets its bounds.
+                if (boundLeftArray[i] <= boundRightArray[i] && boundUpArray[i] <= boundBottomArray[i]) {
                     this.AreaBounds.Add(new Rectangle(
                         boundLeftArray[i], boundUpArray[i],
                         boundRightArray[i] - boundLeftArray[i] + 1, boundBottomArray[i] - boundUpArray[i] + 1));

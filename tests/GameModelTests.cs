@@ -118,5 +118,16 @@ namespace Symedor.LightsOutPlus.Core {
                 Assert.Equal(s_backColor.ToArgb(), bitmap.GetPixel(10, 5).ToArgb());
             }
         }
+
+        [Fact]
+        public void DrawPaintsARegionOnePixelWide() {
+            var model = new GameModel();
+            model.Init(CreateQuestion(30, 20, new int[0], new Point(10, 10), new Point(11, 10), new Point(12, 10)));
+            model.CreateTile();
+
+            using (var bitmap = DrawBoard(model, 30, 20, 0, 0)) {
+                for (var y = 0; y < 20; ++y) Assert.Equal(s_foreColor.ToArgb(), bitmap.GetPixel(11, y).ToArgb());
+            }
+        }
     }
 }
