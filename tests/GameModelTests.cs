@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Drawing;
 using Xunit;
 
@@ -68,11 +67,14 @@ namespace Symedor.LightsOutPlus.Core {
 
             model.FireEventEnabled = false;
             model.Toggle(1);
+            model.Toggle(1);
+            Assert.True(model.Complete);
             Assert.Equal(4, toggled);
+            Assert.Equal(1, completed);
 
             var flags = model.PanelStateFlags;
-            flags[0] = true;
-            Assert.Equal(new[] { false, false, false }, model.PanelStateFlags);
+            flags[0] = false;
+            Assert.Equal(new[] { true, true, true }, model.PanelStateFlags);
         }
 
         [Fact]
