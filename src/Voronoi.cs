@@ -80,17 +80,17 @@ namespace Symedor.LightsOutPlus.Core {
             for (var x = 0; x < Width; ++x) {
                 for (var y = 0; y < Height; ++y) {
                     var index = this.m_indexArray[x, y];
-                    var index1 = this.m_indexArray[Math.Max(x - 1, 0), y];
+                    var leftIndex = this.m_indexArray[Math.Max(x - 1, 0), y];
                     // Adjacency is stored both ways, so one Contains check on the current index
                     // keeps both lists free of duplicates.
-                    if (index != index1 && !this.AdjoiningIndexes[index].Contains(index1)) {
-                        this.AdjoiningIndexes[index].Add(index1);
-                        this.AdjoiningIndexes[index1].Add(index);
+                    if (index != leftIndex && !this.AdjoiningIndexes[index].Contains(leftIndex)) {
+                        this.AdjoiningIndexes[index].Add(leftIndex);
+                        this.AdjoiningIndexes[leftIndex].Add(index);
                     }
-                    var index2 = this.m_indexArray[x, Math.Max(y - 1, 0)];
-                    if (index != index2 && !this.AdjoiningIndexes[index].Contains(index2)) {
-                        this.AdjoiningIndexes[index].Add(index2);
-                        this.AdjoiningIndexes[index2].Add(index);
+                    var upperIndex = this.m_indexArray[x, Math.Max(y - 1, 0)];
+                    if (index != upperIndex && !this.AdjoiningIndexes[index].Contains(upperIndex)) {
+                        this.AdjoiningIndexes[index].Add(upperIndex);
+                        this.AdjoiningIndexes[upperIndex].Add(index);
                     }
                 }
             }
